@@ -1,0 +1,35 @@
+namespace FileJuggler.ViewModels.Actions
+{
+    using FileJugglerCore.Actions;
+
+    /// <summary>
+    /// DeleteFile class viewmodel
+    /// </summary>
+    public class DeleteFileViewModel : ActionViewModel
+    {
+        /// <summary>
+        /// The DeleteFile action being edited; the setter below writes straight to it.
+        /// </summary>
+        private readonly DeleteFile deleteFile;
+
+        public DeleteFileViewModel(DeleteFile deleteFile, ActionSwitcherViewModel parentActionSwitcherViewModel)
+            : base(parentActionSwitcherViewModel)
+        {
+            this.deleteFile = deleteFile;
+        }
+
+        public bool RemoveEmptyFolder
+        {
+            get
+            {
+                return deleteFile.RemoveEmptyFolder;
+            }
+
+            set
+            {
+                deleteFile.RemoveEmptyFolder = value;
+                OnPropertyChanged("RemoveEmptyFolder");
+            }
+        }
+    }
+}

@@ -1,0 +1,94 @@
+namespace FileJuggler.ViewModels.Actions
+{
+    using FileJugglerCore.Actions;
+
+    public class MoveFileViewModel : ActionViewModel
+    {
+        private readonly MoveFile moveFile;
+        private ActionSwitcherViewModel parentActionSwitcherViewModel;
+
+
+        public MoveFileViewModel(MoveFile action, ActionSwitcherViewModel parentActionSwitcherViewModel)
+            : base(parentActionSwitcherViewModel)
+        {
+            moveFile = action;
+            this.parentActionSwitcherViewModel = parentActionSwitcherViewModel;
+            // The options panel starts open when a conflict handling has already been chosen.
+            optionsExpanded = TargetFileExists != TargetFileExistsHandling.Novalue;
+        }
+        public TargetFileExistsHandling TargetFileExists
+        {
+            get
+            {
+                return moveFile.TargetFileExists;
+            }
+            set
+            {
+                moveFile.TargetFileExists = value;
+                OnPropertyChanged("TargetFileExists");
+            }
+        }
+
+        private bool optionsExpanded;
+        public bool OptionsExpanded
+        {
+            get
+            {
+                return optionsExpanded;
+            }
+            set
+            {
+                optionsExpanded = value;
+                // The extra false argument is passed to the base notification; its effect is
+                // defined in ActionViewModel.
+                OnPropertyChanged("OptionsExpanded", false);
+            }
+
+        }
+
+
+        public string TargetDirectory
+        {
+            get
+            {
+                return moveFile.TargetDirectory;
+
+            }
+
+            set
+            {
+                moveFile.TargetDirectory = value;
+                OnPropertyChanged("TargetDirectory");
+            }
+        }
+
+        public bool RemoveEmptyFolder
+        {
+            get
+            {
+                return moveFile.RemoveEmptyFolder;
+            }
+
+            set
+            {
+                moveFile.RemoveEmptyFolder = value;
+                OnPropertyChanged("RemoveEmptyFolder");
+            }
+        }
+
+        public bool MaintainSubfolderStructure
+        {
+            get
+            {
+                return moveFile.MaintainSubfolderStructure;
+
+            }
+
+            set
+            {
+                moveFile.MaintainSubfolderStructure = value;
+                OnPropertyChanged("MaintainSubfolderStructure");
+            }
+        }
+    }
+}
