@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Xml.Serialization;
 
 namespace FileJugglerCore
 {
@@ -13,11 +11,10 @@ namespace FileJugglerCore
 
         public bool WatchSubDirs { get; set; }
 
-        [XmlIgnore]
-        public string Name
-        {
-            get { return string.IsNullOrEmpty(Path) ? "" : new DirectoryInfo(Path).Name; }
-        }
+        /// <summary>
+        /// The name the user gave the folder.
+        /// </summary>
+        public string Name { get; set; }
 
         public object Clone()
         {
