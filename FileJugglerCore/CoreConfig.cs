@@ -16,10 +16,29 @@ namespace FileJugglerCore
         {
             typeof(ConditionListAll),
             typeof(ConditionListAny),
+            typeof(FileName),
+            typeof(FileExtension),
+            typeof(FileType),
+            typeof(FileSize),
+            typeof(FileContents),
+            typeof(FileDateCreated),
+            typeof(FileDateModified),
+            typeof(FileDateAccessed),
+            typeof(TextVariableCondition),
         });
 
-        public ReadOnlyCollection<Type> RegisteredActions { get; } = Array.AsReadOnly(new Type[]
+        public ReadOnlyCollection<Type> RegisteredActions { get; } = Array.AsReadOnly(new[]
         {
+            typeof(Actions.MoveFile),
+            typeof(Actions.CopyFile),
+            typeof(Actions.RenameFile),
+            typeof(Actions.SendToRecycleBin),
+            typeof(Actions.DeleteFile),
+            typeof(Actions.SortInFolders),
+            typeof(Actions.RunCommand),
+            typeof(Actions.Extract),
+            typeof(Actions.CreateEvernote),
+            typeof(Actions.NotifyMe),
         });
 
         /// <summary>
@@ -27,6 +46,14 @@ namespace FileJugglerCore
         /// </summary>
         public ReadOnlyCollection<Type> RegisteredVariables { get; } = Array.AsReadOnly(new Type[]
         {
+            typeof(Variables.FileNameAndPath.FileNameVariable),
+            typeof(Variables.FileNameAndPath.FileExtensionVariable),
+            typeof(Variables.AudioVariables.AudioTrackVariable),
+            typeof(Variables.AudioVariables.AudioTitleVariable),
+            typeof(Variables.AudioVariables.AudioArtistVariable),
+            typeof(Variables.AudioVariables.AudioAlbumVariable),
+            typeof(Variables.ImageVariables.ImageDateTakenVariable),
+            typeof(Variables.ImageVariables.ImageGpsLocationVariable),
         });
 
         /// <summary>
@@ -35,6 +62,13 @@ namespace FileJugglerCore
         /// </summary>
         public ReadOnlyCollection<Type> StoredVariables { get; } = Array.AsReadOnly(new Type[]
         {
+            typeof(Variables.FileContents.FileContentsRegexVariable),
+            typeof(Variables.FileContentsVariables.FileContentsDateVariable),
+            typeof(Variables.FileContentsVariables.FileContentsDayVariable),
+            typeof(Variables.FileContentsVariables.FileContentsMonthVariable),
+            typeof(Variables.FileContentsVariables.FileContentsMonthNameVariable),
+            typeof(Variables.FileContentsVariables.FileContentsYearFourVariable),
+            typeof(Variables.FileContentsVariables.FileContentsYearTwoVariable),
         });
 
         /// <summary>
