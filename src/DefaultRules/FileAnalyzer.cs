@@ -133,9 +133,9 @@ namespace FileJuggler.DefaultRules
 
             foreach (var file in matchFiles)
             {
-                // A word repeated within one name is counted twice, so it can reach the file count
-                // without being in every file, e.g. "aa-aa" and "bb" give aa=2 with two files.
-                foreach (var word in FindWordsInFileName(file))
+                // Each file counts a word once, so a word reaches the file count only when it is in
+                // every file, e.g. "aa-aa" and "bb" give aa=1 with two files.
+                foreach (var word in new HashSet<string>(FindWordsInFileName(file)))
                 {
                     if (d.ContainsKey(word) == false)
                     {

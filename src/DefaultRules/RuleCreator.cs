@@ -126,7 +126,7 @@ namespace FileJuggler.DefaultRules
             rule.WatchDirectories.Add(new WatchDirectory() { Path = KnownFolders.Downloads.Path });
 
             var list = new ConditionListAll();
-            list.Conditions.Add(new FileDateCreated { FileDateInterval = FileDateInterval.Days, Number = 2 });
+            list.Conditions.Add(new FileDateCreated { FileDateInterval = FileDateInterval.Weeks, Number = 2 });
             rule.Condition = list;
 
             SendToRecycleBin delete = new SendToRecycleBin();
@@ -220,7 +220,7 @@ namespace FileJuggler.DefaultRules
             rule.SetController(controller);
             rule.Description = "Delete files from Recycle bin when they are older than 2 weeks.";
             var list = new ConditionListAll();
-            list.Conditions.Add(new FileDateModified { FileDateInterval = FileDateInterval.Days, Number = 2 });
+            list.Conditions.Add(new FileDateModified { FileDateInterval = FileDateInterval.Weeks, Number = 2 });
             rule.Condition = list;
             return rule;
         }
