@@ -239,6 +239,11 @@ namespace FileJuggler
                 window.Show();
             }
 
+            if (e.Args.Contains("shextcmd"))
+            {
+                ShellExtensionCommands.RunShellExtensionCommands();
+            }
+
             Incentives.Startup();
 
             Controller.ActionsCompleted += Incentives.ActionComplete;

@@ -59,6 +59,7 @@ namespace FileJuggler
             typeNames.Add(typeof(FileDateCreated), "File created");
             typeNames.Add(typeof(FileDateModified), "File modified");
             typeNames.Add(typeof(FileDateAccessed), "File accessed");
+            typeNames.Add(typeof(TextVariableCondition), "Variable");
             ConditionNames = typeNames;
         }
 
@@ -79,6 +80,7 @@ namespace FileJuggler
             typeGroups.Add(typeof(FileDateCreated), "2");
             typeGroups.Add(typeof(FileDateModified), "2");
             typeGroups.Add(typeof(FileDateAccessed), "2");
+            typeGroups.Add(typeof(TextVariableCondition), "1");
             ConditionGroups = typeGroups;
         }
 

@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Windows;
-using FileJuggler.ViewModels.Rules;
-using FileJuggler.ViewModels.RuleOptions;
 using FileJuggler.ViewModels.Variables;
-using FileJuggler.Windows;
 using FileJugglerCore;
 using FileJugglerCore.Conditions;
 using FileJugglerCore.ExceptionReporting;

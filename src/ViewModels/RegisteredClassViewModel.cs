@@ -17,7 +17,7 @@ namespace FileJuggler.ViewModels
         /// <summary>
         /// Leaves GroupOrder at 0; callers that need it set it themselves.
         /// </summary>
-        public RegisteredClassViewModel(Type type, string name, string @group, int order)
+        public RegisteredClassViewModel(Type type, string name, string @group, int order = 0)
         {
             Type = type;
             Name = name;

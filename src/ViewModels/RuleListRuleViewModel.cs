@@ -23,6 +23,7 @@ namespace FileJuggler.ViewModels
                 if (rule.Enabled != value)
                 {
                     rule.Enabled = value;
+                    if (value) rule.Start(); else rule.Stop();
                     OnPropertyChanged("Enabled");
                     controllerViewModel.SaveConfiguration();
                 }

@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Threading;
 using FileJuggler.ViewModels.Actions;
 using FileJuggler.ViewModels.Conditions;
 using FileJuggler.ViewModels.Variables;
 using FileJugglerCore;
+using FileJugglerCore.Conditions;
 using FileJugglerCore.Variables;
 
 namespace FileJuggler.ViewModels
@@ -27,8 +30,9 @@ namespace FileJuggler.ViewModels
         private readonly Rule rule;
         private string description;
         private readonly BindingList<WatchDirectoryViewModel> watchDirectories;
-        private readonly BindingList<ConditionSwitcherViewModel> condition;
-        private readonly BindingList<ActionSwitcherViewModel> actions;
+        private readonly BindingList<BaseConditionViewModel> condition;
+        private readonly BindingList<BaseActionViewModel> actions;
+        private readonly ObservableCollection<VariableViewModel> variables;
         private bool modified = false;
         
         public RuleViewModel(Rule rule, ControllerViewModel controllerViewModel)
@@ -55,18 +59,18 @@ namespace FileJuggler.ViewModels
             // and ApplyChanges will throw on it.
             if(rule.Condition != null)
             {
-                FileJugglerCore.Conditions.Condition condition = (FileJugglerCore.Conditions.Condition)rule.Condition.Clone();
+                FileJugglerCore.Conditions.BaseCondition condition = (FileJugglerCore.Conditions.BaseCondition)rule.Condition.Clone();
 
-                this.condition = new BindingList<ConditionSwitcherViewModel>();
-                this.condition.Add(new ConditionSwitcherViewModel(null, condition, this));
+                this.condition = new BindingList<BaseConditionViewModel>();
+                this.condition.Add(new BaseConditionViewModel(null, condition, this));
                 this.condition.ListChanged += ConditionChanged;
             }
 
-            actions = new BindingList<ActionSwitcherViewModel>();
+            actions = new BindingList<BaseActionViewModel>();
             foreach (var source in rule.Actions)
             {
-                var actionClone = (FileJugglerCore.Actions.Action)source.Clone();
-                var action = new ActionSwitcherViewModel(actionClone, this);
+                var actionClone = (FileJugglerCore.Actions.BaseAction)source.Clone();
+                var action = new BaseActionViewModel(actionClone, this);
                 actions.Add(action);
             }
 
@@ -84,6 +88,8 @@ namespace FileJuggler.ViewModels
                 ));
             };
             
+            variables = new ObservableCollection<VariableViewModel>(controllerViewModel.Variables);
+
             controllerViewModel.Variables.CollectionChanged += (sender, args) =>
             {
                 Modified = true;
@@ -121,7 +127,7 @@ namespace FileJuggler.ViewModels
             }
 
             Rule.Actions.Clear();
-            foreach (ActionSwitcherViewModel action in Actions)
+            foreach (BaseActionViewModel action in Actions)
             {
                 // Actions are handed over without cloning, so the rule and this view model share
                 // the same action objects after applying.
@@ -200,7 +206,7 @@ namespace FileJuggler.ViewModels
         /// </summary>
         public IEnumerable<VariableUsage> GetUsedVariables()
         {
-            foreach (ActionSwitcherViewModel action in Actions)
+            foreach (BaseActionViewModel action in Actions)
             {
                 if (action.Action is IUsesVariables)
                 {
@@ -250,7 +256,7 @@ namespace FileJuggler.ViewModels
             OnMonitedFilesChangedEventArgs();
         }
 
-        public BindingList<ConditionSwitcherViewModel> Condition
+        public BindingList<BaseConditionViewModel> Condition
         {
             get { return condition; }
         }
@@ -261,19 +267,41 @@ namespace FileJuggler.ViewModels
             OnMonitedFilesChangedEventArgs();
         }
 
-        public BindingList<ActionSwitcherViewModel> Actions
+        public BindingList<BaseActionViewModel> Actions
         {
             get { return actions; }
         }
 
         public void AddAction()
         {
-            Actions.Add(new ActionSwitcherViewModel(new FileJugglerCore.Actions.MoveFile(), this));
+            Actions.Add(new BaseActionViewModel(new FileJugglerCore.Actions.MoveFile(), this));
         }
 
         private void ActionsChanged(object sender, ListChangedEventArgs e)
         {
             OnPropertyChanged("Actions", true);
+        }
+
+        /// <summary>
+        /// The variables the rule's action texts can use: the controller's, and those its
+        /// conditions added.
+        /// </summary>
+        public ObservableCollection<VariableViewModel> Variables
+        {
+            get { return variables; }
+        }
+
+        public void AddVariable(VariableViewModel variable)
+        {
+            variables.Add(variable);
+        }
+
+        public void RemoveVariables(BaseCondition sourceCondition)
+        {
+            foreach (var variable in variables.Where(v => v.SourceCondition == sourceCondition).ToList())
+            {
+                variables.Remove(variable);
+            }
         }
 
         #endregion

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using FileJuggler.ViewModels.Variables;
-using FileJugglerCore.Destinations;
-using FileJugglerCore.Filtrators.FileContents;
 using FileJugglerCore.FileContentReading;
 using FileJugglerCore.Variables.FileContents;
 using Microsoft.WindowsAPICodePack.Dialogs;

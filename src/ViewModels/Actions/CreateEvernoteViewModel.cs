@@ -14,7 +14,7 @@ namespace FileJuggler.ViewModels.Actions
     /// Edits an action that saves to Evernote, keeping the sign-in token in protected user data and
     /// the notebook list in shared controller state.
     /// </summary>
-    public class CreateEvernoteViewModel : ActionViewModel
+    public class CreateEvernoteViewModel : DescendantActionViewModel
     {
         private readonly CreateEvernote createEvernote;
         private EvernoteAuthorization evernoteAuthorization;
@@ -30,8 +30,8 @@ namespace FileJuggler.ViewModels.Actions
         private readonly ProtectedUserData protectedUserData = new ProtectedUserData();
 
 
-        public CreateEvernoteViewModel(CreateEvernote createEvernote, ActionSwitcherViewModel parentActionSwitcherViewModel) 
-                                                    : base(parentActionSwitcherViewModel)
+        public CreateEvernoteViewModel(CreateEvernote createEvernote, BaseActionViewModel parentActionSwitcherViewModel) 
+                                                    : base(createEvernote, parentActionSwitcherViewModel)
         {
             // Notebook names and the default come from state shared by the controller, so the list
             // is available before any network call.

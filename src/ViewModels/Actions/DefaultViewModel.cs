@@ -5,11 +5,11 @@ namespace FileJuggler.ViewModels.Actions
     /// <summary>
     /// Editor for actions with no options of their own; the action is not kept.
     /// </summary>
-    public class DefaultViewModel : ActionViewModel
+    public class DefaultViewModel : DescendantActionViewModel
     {
 
-        public DefaultViewModel(Action condition, ActionSwitcherViewModel parentActionSwitcherViewModel)
-            : base(parentActionSwitcherViewModel)
+        public DefaultViewModel(BaseAction condition, BaseActionViewModel parentActionSwitcherViewModel)
+            : base(condition, parentActionSwitcherViewModel)
         {
         }
     }

@@ -5,15 +5,15 @@ namespace FileJuggler.ViewModels.Actions
     /// <summary>
     /// DeleteFile class viewmodel
     /// </summary>
-    public class DeleteFileViewModel : ActionViewModel
+    public class DeleteFileViewModel : DescendantActionViewModel
     {
         /// <summary>
         /// The DeleteFile action being edited; the setter below writes straight to it.
         /// </summary>
         private readonly DeleteFile deleteFile;
 
-        public DeleteFileViewModel(DeleteFile deleteFile, ActionSwitcherViewModel parentActionSwitcherViewModel)
-            : base(parentActionSwitcherViewModel)
+        public DeleteFileViewModel(DeleteFile deleteFile, BaseActionViewModel parentActionSwitcherViewModel)
+            : base(deleteFile, parentActionSwitcherViewModel)
         {
             this.deleteFile = deleteFile;
         }

@@ -19,8 +19,18 @@ namespace FileJuggler.ViewModels.Actions
 
         protected override void OnPropertyChanged(string propertyName)
         {
+            OnPropertyChanged(propertyName, true);
+        }
+
+        /// <summary>
+        /// With setModified false the parent is not told, so a change of the view alone does not
+        /// mark the rule as modified.
+        /// </summary>
+        protected void OnPropertyChanged(string propertyName, bool setModified)
+        {
             // The parent is told before this object's own listeners run.
-            ParentViewModel.DescendantChanged();
+            if (setModified)
+                ParentViewModel.DescendantChanged();
             base.OnPropertyChanged(propertyName);
         }
     }

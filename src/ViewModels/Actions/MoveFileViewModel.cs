@@ -2,14 +2,14 @@ namespace FileJuggler.ViewModels.Actions
 {
     using FileJugglerCore.Actions;
 
-    public class MoveFileViewModel : ActionViewModel
+    public class MoveFileViewModel : DescendantActionViewModel
     {
         private readonly MoveFile moveFile;
-        private ActionSwitcherViewModel parentActionSwitcherViewModel;
+        private BaseActionViewModel parentActionSwitcherViewModel;
 
 
-        public MoveFileViewModel(MoveFile action, ActionSwitcherViewModel parentActionSwitcherViewModel)
-            : base(parentActionSwitcherViewModel)
+        public MoveFileViewModel(MoveFile action, BaseActionViewModel parentActionSwitcherViewModel)
+            : base(action, parentActionSwitcherViewModel)
         {
             moveFile = action;
             this.parentActionSwitcherViewModel = parentActionSwitcherViewModel;
@@ -40,7 +40,7 @@ namespace FileJuggler.ViewModels.Actions
             {
                 optionsExpanded = value;
                 // The extra false argument is passed to the base notification; its effect is
-                // defined in ActionViewModel.
+                // defined in DescendantActionViewModel.
                 OnPropertyChanged("OptionsExpanded", false);
             }
 

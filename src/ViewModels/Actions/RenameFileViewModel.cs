@@ -2,13 +2,13 @@ namespace FileJuggler.ViewModels.Actions
 {
     using FileJugglerCore.Actions;
 
-    public class RenameFileViewModel : ActionViewModel
+    public class RenameFileViewModel : DescendantActionViewModel
     {
         private readonly RenameFile renameFile;
-        private ActionSwitcherViewModel parentActionSwitcherViewModel;
+        private BaseActionViewModel parentActionSwitcherViewModel;
         
-        public RenameFileViewModel(RenameFile renameFile, ActionSwitcherViewModel parentActionSwitcherViewModel)
-            : base(parentActionSwitcherViewModel)
+        public RenameFileViewModel(RenameFile renameFile, BaseActionViewModel parentActionSwitcherViewModel)
+            : base(renameFile, parentActionSwitcherViewModel)
         {
             this.renameFile = renameFile;
             this.parentActionSwitcherViewModel = parentActionSwitcherViewModel;

@@ -11,7 +11,7 @@ namespace FileJuggler.ViewModels.Conditions
 /// </summary>
 public class AddConditionViewModel : TreeViewItemViewModel
 {
-    public AddConditionViewModel(ConditionSwitcherViewModel parent)
+    public AddConditionViewModel(BaseConditionViewModel parent)
         : base(parent)
     {
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FileJugglerCore.Conditions;
-using FileJuggler.Util;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 
@@ -28,7 +27,7 @@ namespace FileJuggler.ViewModels.Conditions
 
         private object conditionViewModel;
 
-        public BaseConditionViewModel(BaseConditionViewModel parent, BaseCondition condition, RuleViewModel ownerRule) : base(parent, false)
+        public BaseConditionViewModel(BaseConditionViewModel parent, BaseCondition condition, RuleViewModel ownerRule) : base(parent)
         {
             if (condition == null)
             {

@@ -10,7 +10,7 @@ class ConditionListAllViewModel : ConditionViewModel
 {
     ConditionListAll conditionListAll;
 
-    public ConditionListAllViewModel(ConditionListAll condition, ConditionSwitcherViewModel parentConditionSwitcherViewModel)
+    public ConditionListAllViewModel(ConditionListAll condition, BaseConditionViewModel parentConditionSwitcherViewModel)
         : base(condition, parentConditionSwitcherViewModel)
     {
         conditionListAll = condition;

@@ -10,7 +10,7 @@ class ConditionListAnyViewModel : ConditionViewModel
 {
     ConditionListAny conditionListAny;
 
-    public ConditionListAnyViewModel(ConditionListAny condition, ConditionSwitcherViewModel parentConditionSwitcherViewModel)
+    public ConditionListAnyViewModel(ConditionListAny condition, BaseConditionViewModel parentConditionSwitcherViewModel)
         : base(condition, parentConditionSwitcherViewModel)
     {
         conditionListAny = condition;

@@ -6,11 +6,11 @@ namespace FileJuggler.ViewModels.Conditions
 {
 public abstract class ConditionViewModel : BaseViewModel
 {
-    protected Condition condition;
+    protected BaseCondition condition;
 
-    protected ConditionSwitcherViewModel parentConditionSwitcherViewModel;
+    protected BaseConditionViewModel parentConditionSwitcherViewModel;
 
-    public ConditionViewModel(Condition condition, ConditionSwitcherViewModel parentConditionSwitcherViewModel)
+    public ConditionViewModel(BaseCondition condition, BaseConditionViewModel parentConditionSwitcherViewModel)
     {
         this.condition = condition;
         this.parentConditionSwitcherViewModel = parentConditionSwitcherViewModel;

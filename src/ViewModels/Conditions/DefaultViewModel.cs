@@ -8,7 +8,7 @@ namespace FileJuggler.ViewModels.Conditions
 /// </summary>
 public class DefaultViewModel : ConditionViewModel
 {
-    public DefaultViewModel(Condition condition, ConditionSwitcherViewModel parentConditionSwitcherViewModel)
+    public DefaultViewModel(BaseCondition condition, BaseConditionViewModel parentConditionSwitcherViewModel)
         : base(condition, parentConditionSwitcherViewModel)
     {
     }

@@ -7,7 +7,7 @@ namespace FileJuggler.ViewModels.Conditions
     /// </summary>
     public class FileDateIntervalEnumComboboxItem
     {
-        public DateInterval DateInterval { get; set; }
+        public FileDateInterval DateInterval { get; set; }
 
         public string Name { get; set; }
     }

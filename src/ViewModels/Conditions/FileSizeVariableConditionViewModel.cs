@@ -127,18 +127,6 @@ namespace FileJuggler.ViewModels.Conditions
 
     }
 
-    public class FileTypeItem
-    {
-        public FileJugglerCore.FileSystem.FileTypes Type { get; set; }
-        public string Name { get; set; }
-    }
-
-    public class FileTypeExpressionsItems
-    {
-        public FileTypeExpressions Expression { get; set; }
-        public string Name { get; set; }
-    }
-
     /// <summary>
     /// Compares the filetype of the current file i.e. is/is not image|video|document..etc
     /// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using FileJugglerCore.Conditions;
 using FileJugglerCore.FileSystem;
+using FileType = FileJugglerCore.Conditions.FileType;
 using System.ComponentModel;
 
 namespace FileJuggler.ViewModels.Conditions
@@ -89,5 +90,17 @@ namespace FileJuggler.ViewModels.Conditions
                 OnPropertyChanged("TypeIs");
             }
         }
+    }
+
+    public class FileTypeItem
+    {
+        public FileJugglerCore.FileSystem.FileTypes Type { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class FileTypeExpressionsItems
+    {
+        public FileTypeExpressions Expression { get; set; }
+        public string Name { get; set; }
     }
 }

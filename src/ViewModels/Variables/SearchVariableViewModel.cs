@@ -162,3 +162,14 @@ public class SearchVariableViewModel : BaseViewModel
 
 }
 }
+
+namespace FileJuggler.ViewModels.Variables
+{
+    public enum SearchVariableViewModelKind
+    {
+        Variable,
+        SelectedOther,
+        Text,
+        Other
+    }
+}
