@@ -131,7 +131,7 @@ namespace FileJuggler
             actionType = MessageClickActionTypes.ConfigurationError;
             configurationErrorRule = rule;
             message += "\r\n\r\nClick here to edit rule.";
-            ShowError(title, message);
+            notifyIcon.ShowBalloonTip(10000, title, message, ToolTipIcon.Error);
         }
 
         public void ShowUpdateInfo(string version, DateTime release)

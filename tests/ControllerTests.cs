@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using FileJugglerCore;
 using FileJugglerCore.ExecutableRules;
+using FileJugglerCore.Variables.FileContents;
 using Xunit;
 
 namespace FileJuggler.Tests
@@ -144,14 +146,17 @@ namespace FileJuggler.Tests
                 other.Rules.Clear();
                 AddRule(other, false).Description = "New";
                 AddRule(other, false).RuleId = kept.RuleId;
+                other.Variables.Add(new FileContentsRegexVariable { Id = Guid.NewGuid(), RegularExpression = "a" });
                 other.ExportConfiguration(export);
 
                 int rules, variables;
                 controller.ImportConfiguration(export, out rules, out variables);
 
                 Assert.Equal(1, rules);
-                Assert.Equal(0, variables);
-                Assert.Equal(new[] { "Test", "New" }, new Controller(true).Rules.Select(r => r.Description));
+                Assert.Equal(1, variables);
+                var reloaded = new Controller(true);
+                Assert.Equal(new[] { "Test", "New" }, reloaded.Rules.Select(r => r.Description));
+                Assert.Equal("a", ((FileContentsRegexVariable)reloaded.Variables.Single()).RegularExpression);
             }
         }
     }
