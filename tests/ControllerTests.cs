@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using FileJugglerCore;
+using FileJugglerCore.Actions;
+using FileJugglerCore.Conditions;
 using FileJugglerCore.ExecutableRules;
 using FileJugglerCore.Variables.FileContents;
 using Xunit;
@@ -144,7 +146,10 @@ namespace FileJuggler.Tests
 
                 var other = new Controller(true);
                 other.Rules.Clear();
-                AddRule(other, false).Description = "New";
+                var added = AddRule(other, false);
+                added.Description = "New";
+                added.Condition = new ConditionListAny { Conditions = { new FileName { Expression = "a" } } };
+                added.Actions.Add(new MoveFile { TargetDirectory = "b" });
                 AddRule(other, false).RuleId = kept.RuleId;
                 other.Variables.Add(new FileContentsRegexVariable { Id = Guid.NewGuid(), RegularExpression = "a" });
                 other.ExportConfiguration(export);
@@ -157,6 +162,9 @@ namespace FileJuggler.Tests
                 var reloaded = new Controller(true);
                 Assert.Equal(new[] { "Test", "New" }, reloaded.Rules.Select(r => r.Description));
                 Assert.Equal("a", ((FileContentsRegexVariable)reloaded.Variables.Single()).RegularExpression);
+                var condition = (ConditionListAny)reloaded.Rules[1].Condition;
+                Assert.Equal("a", ((FileName)condition.Conditions.Single()).Expression);
+                Assert.Equal("b", ((MoveFile)reloaded.Rules[1].Actions.Single()).TargetDirectory);
             }
         }
     }
