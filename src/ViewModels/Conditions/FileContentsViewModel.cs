@@ -83,7 +83,7 @@ namespace FileJuggler.ViewModels.Conditions
             bool foundYearFour = false;
             bool foundDate = false;
 
-            foreach (VariableViewModel variable in (IEnumerable<VariableViewModel>)variables)
+            foreach (VariableViewModel variable in (System.Collections.IEnumerable)variables)
             {
                 if (variable.Variable.GetType() == typeof(FileContentsDateVariable))
                 {
