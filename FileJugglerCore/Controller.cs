@@ -57,7 +57,7 @@ namespace FileJugglerCore
         {
             get
             {
-                return CoreConfig.RegisteredVariables.Select(t => (Variable)Activator.CreateInstance(t)).Concat(Variables);
+                return CoreConfig.CreateRegisteredVariables().Concat(Variables);
             }
         }
 

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using FileJugglerCore.Conditions;
+using FileJugglerCore.Variables;
 
 namespace FileJugglerCore
 {
@@ -70,6 +72,14 @@ namespace FileJugglerCore
             typeof(Variables.FileContentsVariables.FileContentsYearFourVariable),
             typeof(Variables.FileContentsVariables.FileContentsYearTwoVariable),
         });
+
+        /// <summary>
+        /// A new instance of each built-in variable.
+        /// </summary>
+        public IEnumerable<Variable> CreateRegisteredVariables()
+        {
+            return RegisteredVariables.Select(type => (Variable)Activator.CreateInstance(type));
+        }
 
         /// <summary>
         /// Every type the configuration file may hold below its declared types.

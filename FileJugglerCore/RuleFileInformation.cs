@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using FileJugglerCore.Variables;
 
 namespace FileJugglerCore
 {
@@ -49,6 +50,15 @@ namespace FileJugglerCore
         /// Values that conditions set for this file, by variable id.
         /// </summary>
         public Dictionary<Guid, string> VariableValues { get; } = new Dictionary<Guid, string>();
+
+        /// <summary>
+        /// The variables that may give a value for the file: the controller's, or the built-in
+        /// ones for a rule without a controller.
+        /// </summary>
+        public IEnumerable<Variable> AvailableVariables
+        {
+            get { return Rule?.Controller?.AllVariables ?? new CoreConfig().CreateRegisteredVariables(); }
+        }
     }
 
     public class RuleActionsComplete

@@ -108,7 +108,7 @@ namespace FileJugglerCore.Actions
             return IsBelow(parent, root) ? parent.Substring(root.Length + 1) : null;
         }
 
-        private static bool IsBelow(string path, string folder)
+        internal static bool IsBelow(string path, string folder)
         {
             string root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);

@@ -61,9 +61,7 @@ namespace FileJugglerCore.Actions
         /// </summary>
         private static IEnumerable<Variable> Candidates(RuleFileInformation file)
         {
-            var variables = file.Rule?.Controller?.AllVariables ??
-                            new CoreConfig().RegisteredVariables.Select(t => (Variable)Activator.CreateInstance(t));
-            return variables.Concat(new Variable[]
+            return file.AvailableVariables.Concat(new Variable[]
             {
                 new FileContentsDateVariable(), new FileContentsDayVariable(), new FileContentsMonthVariable(),
                 new FileContentsMonthNameVariable(), new FileContentsYearFourVariable(), new FileContentsYearTwoVariable()

@@ -91,9 +91,7 @@ namespace FileJugglerCore.Conditions
 
         public override bool Evaluate(RuleFileInformation file)
         {
-            var variables = file.Rule?.Controller?.AllVariables ??
-                            new CoreConfig().RegisteredVariables.Select(t => (Variable)Activator.CreateInstance(t));
-            var variable = variables.FirstOrDefault(v => v.Id == VariableId);
+            var variable = file.AvailableVariables.FirstOrDefault(v => v.Id == VariableId);
             return variable != null && TextSearch.IsMatch(variable.GetValue(file), ExpressionType, SearchText);
         }
 

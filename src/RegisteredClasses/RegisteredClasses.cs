@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using FileJuggler.ViewModels;
 using FileJugglerCore;
-using FileJugglerCore.Variables;
 
 namespace FileJuggler.RegisteredClasses
 {
@@ -15,8 +13,8 @@ namespace FileJuggler.RegisteredClasses
     {
         public RegisteredVariables(Controller controller)
         {
-            Variables = new ReadOnlyCollection<VariableViewModel>(controller.CoreConfig.RegisteredVariables
-                .Select(type => new VariableViewModel((Variable)Activator.CreateInstance(type))).ToList());
+            Variables = new ReadOnlyCollection<VariableViewModel>(controller.CoreConfig.CreateRegisteredVariables()
+                .Select(variable => new VariableViewModel(variable)).ToList());
         }
 
         public ReadOnlyCollection<VariableViewModel> Variables { get; }
