@@ -222,6 +222,7 @@ namespace FileJugglerCore
                 {
                     success = false;
                     controller?.Log("Rule \"" + Description + "\": " + action.GetType().Name + " failed on " + file.FullName + ": " + e.Message);
+                    controller?.OnAlertMessage(Description, file.FullName + ": " + e.Message, true);
                     break;
                 }
             }

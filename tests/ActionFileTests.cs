@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using FileJugglerCore;
 using FileJugglerCore.Actions;
+using FileJugglerCore.ExecutableRules;
 using Xunit;
 
 namespace FileJuggler.Tests
@@ -23,14 +24,17 @@ namespace FileJuggler.Tests
         }
 
         /// <summary>
-        /// Runs the rule once on the files with a controller, and returns what it reported.
+        /// Runs the rule once on the files with a controller, and returns what it reported and
+        /// the alerts it raised.
         /// </summary>
-        internal static List<RuleActionsCompletedEventArgs> Run(Rule rule, out Controller controller, params string[] files)
+        internal static List<RuleActionsCompletedEventArgs> Run(Rule rule, out List<AlertMessageEventArgs> alerts, params string[] files)
         {
-            controller = new Controller(false);
+            var controller = new Controller(false);
             rule.SetController(controller);
             var completed = new List<RuleActionsCompletedEventArgs>();
+            var raised = alerts = new List<AlertMessageEventArgs>();
             controller.ActionsCompleted += (sender, e) => completed.Add(e);
+            controller.AlertMessage += (sender, e) => raised.Add(e);
             rule.RunOnce(files);
             return completed;
         }
@@ -83,16 +87,19 @@ namespace FileJuggler.Tests
         }
 
         [Fact]
-        public void CopyLeavesTheFileForTheNextAction()
+        public void CopyLeavesTheFileForTheNextActionAndKeepsBothInItsOwnFolder()
         {
             using (var folder = new TestFolder())
             {
                 string file = folder.File("in/a.txt", "data");
-                var rule = NewRule(folder, new CopyFile { TargetDirectory = folder.Combine("out") }, new RenameFile { To = "renamed" });
+                var rule = NewRule(folder, new CopyFile { TargetDirectory = folder.Combine("out") },
+                    new CopyFile { TargetDirectory = folder.Combine("in"), TargetFileExists = TargetFileExistsHandling.KeepBoth },
+                    new RenameFile { To = "renamed" });
 
                 rule.RunOnce(new[] { file });
 
                 Assert.Equal("data", File.ReadAllText(folder.Combine("out/a.txt")));
+                Assert.Equal("data", File.ReadAllText(folder.Combine("in/a (2).txt")));
                 Assert.Equal("data", File.ReadAllText(folder.Combine("in/renamed.txt")));
                 Assert.False(File.Exists(file));
             }

@@ -37,9 +37,12 @@ namespace FileJuggler.Tests
                 string file = folder.File("in/a.txt");
                 var rule = ActionFileTests.NewRule(folder, new RunCommand { Command = "echo oops; exit 3" }, new DeleteFile());
 
-                var completed = ActionFileTests.Run(rule, out _, file);
+                var completed = ActionFileTests.Run(rule, out var alerts, file);
 
                 Assert.False(completed.Single().Success);
+                Assert.True(alerts.Single().IsError);
+                Assert.Equal("Test", alerts.Single().MessageHeader);
+                Assert.Contains(file + ": ", alerts.Single().Message);
                 Assert.Empty(completed.Single().RuleActionsComplete.Actions);
                 Assert.True(File.Exists(file));
                 string log = File.ReadAllText(Path.Combine(Configuration.ConfigurationPath, "Log.txt"));

@@ -25,11 +25,12 @@ namespace FileJugglerCore.Actions
 
         /// <summary>
         /// The path to write the file to, or null when it is to be skipped. A target that exists
-        /// fails unless the handling says otherwise; Overwrite returns it, to be replaced.
+        /// fails unless the handling says otherwise; Overwrite returns it, to be replaced. Moving
+        /// a file onto itself has nothing to do; a copy onto itself follows the handling.
         /// </summary>
-        public static string Resolve(string source, string target, TargetFileExistsHandling handling)
+        public static string Resolve(string source, string target, TargetFileExistsHandling handling, bool copy = false)
         {
-            if (!File.Exists(target) || SamePath(source, target))
+            if (!File.Exists(target) || (!copy && SamePath(source, target)))
             {
                 return target;
             }
@@ -118,7 +119,7 @@ namespace FileJugglerCore.Actions
         /// Paths that differ only in case are one file on Windows; elsewhere moving one onto the
         /// other fails, as the target exists.
         /// </summary>
-        private static bool SamePath(string first, string second)
+        internal static bool SamePath(string first, string second)
         {
             return string.Equals(first, second, StringComparison.OrdinalIgnoreCase);
         }

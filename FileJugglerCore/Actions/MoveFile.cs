@@ -51,7 +51,7 @@ namespace FileJugglerCore.Actions
                 folder = Path.Combine(folder, FileTarget.RelativeFolder(file.OriginalFullName, file.SourceWatchDirectory.Path) ?? "");
             }
 
-            string target = FileTarget.Resolve(file.FullName, Path.Combine(folder, Path.GetFileName(file.FullName)), TargetFileExists);
+            string target = FileTarget.Resolve(file.FullName, Path.Combine(folder, Path.GetFileName(file.FullName)), TargetFileExists, this is CopyFile);
             if (target != null)
             {
                 Transfer(file, target);
@@ -72,12 +72,16 @@ namespace FileJugglerCore.Actions
 
     /// <summary>
     /// Copies the file like MoveFile moves it; the file itself stays, and so does its folder
-    /// (RemoveEmptyFolder means nothing here).
+    /// (RemoveEmptyFolder means nothing here). Overwriting the file with itself leaves it as it is.
     /// </summary>
     public class CopyFile : MoveFile
     {
         protected override void Transfer(RuleFileInformation file, string target)
         {
+            if (FileTarget.SamePath(file.FullName, target))
+            {
+                return;
+            }
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.Copy(file.FullName, target, true);
         }
