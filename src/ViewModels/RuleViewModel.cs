@@ -116,7 +116,7 @@ namespace FileJuggler.ViewModels
 
             // Only the first entry of the Condition list is written back; further entries are not
             // applied.
-            rule.Condition = Condition[0].Condition;
+            rule.Condition = (FileJugglerCore.Conditions.BaseCondition)Condition[0].Condition.Clone();
 
             rule.WatchDirectories.Clear();
             foreach (WatchDirectoryViewModel watchDirectory in WatchDirectories)
@@ -129,9 +129,7 @@ namespace FileJuggler.ViewModels
             Rule.Actions.Clear();
             foreach (BaseActionViewModel action in Actions)
             {
-                // Actions are handed over without cloning, so the rule and this view model share
-                // the same action objects after applying.
-                rule.Actions.Add(action.Action);
+                rule.Actions.Add((FileJugglerCore.Actions.BaseAction)action.Action.Clone());
             }
 
             rule.ReEvaluate();
