@@ -71,24 +71,11 @@ namespace FileJugglerCore
             }
         }
 
-        /// <summary>
-        /// Writes to a temporary file first, so an interrupted save leaves the old file whole.
-        /// </summary>
         public void Write(string fileName, CoreConfig coreConfig)
         {
-            string temporaryFile = fileName + ".tmp";
-            using (var stream = File.Create(temporaryFile))
+            using (var stream = File.Create(fileName))
             {
                 new XmlSerializer(typeof(Configuration), coreConfig.SerializedTypes).Serialize(stream, this);
-            }
-
-            if (File.Exists(fileName))
-            {
-                File.Replace(temporaryFile, fileName, null);
-            }
-            else
-            {
-                File.Move(temporaryFile, fileName);
             }
         }
     }

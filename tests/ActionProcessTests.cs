@@ -18,7 +18,7 @@ namespace FileJuggler.Tests
             using (var folder = new TestFolder())
             {
                 string file = folder.File("in/my file.txt", "contents");
-                var rule = ActionFileTests.NewRule(folder, new RunCommand { Command = "cat \"*File path*\"; echo \"[*File name*]\"" });
+                var rule = ActionFileTests.NewRule(folder, new RunCommand { Command = "cat \"*File name*.*File extension*\"; echo \"[*File name*]\"" });
 
                 var completed = ActionFileTests.Run(rule, out _, file);
 

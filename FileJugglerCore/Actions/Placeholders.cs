@@ -28,9 +28,8 @@ namespace FileJugglerCore.Actions
         /// Replaces each placeholder of a variable with its value for the file, less the characters
         /// a file name cannot hold; the rest of the text stays as it is. A variable without a value
         /// gives an empty text; a text between stars that is no variable's placeholder stays.
-        /// ownValues are placeholders of the caller, put in as they are; they win over variables.
         /// </summary>
-        public static string Replace(string text, RuleFileInformation file, IDictionary<string, string> ownValues = null)
+        public static string Replace(string text, RuleFileInformation file)
         {
             if (string.IsNullOrEmpty(text) || text.IndexOf('*') < 0)
             {
@@ -38,10 +37,6 @@ namespace FileJugglerCore.Actions
             }
 
             var values = new Dictionary<string, Func<string>>(StringComparer.OrdinalIgnoreCase);
-            foreach (var own in ownValues ?? new Dictionary<string, string>())
-            {
-                values[own.Key] = () => own.Value;
-            }
             foreach (var variable in Candidates(file))
             {
                 if (!values.ContainsKey(variable.TextPlaceholder))

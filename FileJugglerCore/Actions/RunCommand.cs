@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -13,13 +12,8 @@ namespace FileJugglerCore.Actions
     public class RunCommand : BaseAction
     {
         /// <summary>
-        /// The placeholder for the file's full path, put in as it is; quote it in the command.
-        /// </summary>
-        public const string FilePathPlaceholder = "*File path*";
-
-        /// <summary>
         /// The command; variables' placeholders give their values (less the characters a file name
-        /// cannot hold) and *File path* gives the file's full path.
+        /// cannot hold).
         /// </summary>
         public string Command { get; set; }
 
@@ -29,8 +23,7 @@ namespace FileJugglerCore.Actions
             {
                 throw new InvalidOperationException("No command is set.");
             }
-            string command = Placeholders.Replace(Command, file,
-                new Dictionary<string, string> { { FilePathPlaceholder, file.FullName } });
+            string command = Placeholders.Replace(Command, file);
 
             var startInfo = ShellStartInfo(command);
             startInfo.UseShellExecute = false;

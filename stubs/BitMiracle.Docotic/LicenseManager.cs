@@ -1,7 +1,6 @@
 // Stand-in for LicenseManager of the BitMiracle Docotic.Pdf library (own code, not the vendor's).
 // It keeps the licence data it is given and accepts none of it.
 
-using System;
 using System.Collections.Generic;
 
 namespace BitMiracle.Docotic
@@ -12,12 +11,7 @@ namespace BitMiracle.Docotic
 
         public static void AddLicenseData(string data)
         {
-            if (data == null)
-                throw new ArgumentNullException(nameof(data));
-            lock (licenseData)
-            {
-                licenseData.Add(data);
-            }
+            licenseData.Add(data);
         }
 
         /// <summary>

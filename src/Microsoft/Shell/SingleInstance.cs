@@ -14,10 +14,6 @@ namespace Microsoft.Shell
     /// </summary>
     internal enum WM
     {
-        NULL = 0x0000,
-        CLOSE = 0x0010,
-        QUIT = 0x0012,
-        COPYDATA = 0x004A
     }
 
     public interface ISingleInstanceApp
