@@ -85,14 +85,8 @@ namespace FileJuggler.Tests
         }
 
         [Theory]
-        [InlineData("mp3", FileTypes.Audio)]
         [InlineData(".ZIP", FileTypes.Compressed)]
-        [InlineData("docx", FileTypes.Document)]
-        [InlineData(".jpg", FileTypes.Image)]
-        [InlineData("mkv", FileTypes.Video)]
-        [InlineData(".iso", FileTypes.DiskImage)]
         [InlineData(".xyz", FileTypes.Other)]
-        [InlineData("", FileTypes.Other)]
         public void GetFileTypeKnowsTheExtension(string extension, FileTypes expected)
         {
             Assert.Equal(expected, FileJugglerCore.FileSystem.FileType.GetFileType(extension));

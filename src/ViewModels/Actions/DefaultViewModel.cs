@@ -13,4 +13,15 @@ namespace FileJuggler.ViewModels.Actions
         {
         }
     }
+
+    /// <summary>
+    /// An extraction has no settings.
+    /// </summary>
+    public class ExtractViewModel : DefaultViewModel
+    {
+        public ExtractViewModel(Extract action, BaseActionViewModel parentViewModel)
+            : base(action, parentViewModel)
+        {
+        }
+    }
 }

@@ -32,4 +32,12 @@ namespace FileJuggler.ViewModels.Actions
             }
         }
     }
+
+    public class SendToRecycleBinViewModel : DeleteFileViewModel
+    {
+        public SendToRecycleBinViewModel(SendToRecycleBin action, BaseActionViewModel parentViewModel)
+            : base(action, parentViewModel)
+        {
+        }
+    }
 }

@@ -91,4 +91,15 @@ namespace FileJuggler.ViewModels.Actions
             }
         }
     }
+
+    /// <summary>
+    /// A copy takes the settings of a move.
+    /// </summary>
+    public class CopyFileViewModel : MoveFileViewModel
+    {
+        public CopyFileViewModel(CopyFile action, BaseActionViewModel parentViewModel)
+            : base(action, parentViewModel)
+        {
+        }
+    }
 }

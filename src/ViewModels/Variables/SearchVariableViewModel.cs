@@ -161,10 +161,7 @@ public class SearchVariableViewModel : BaseViewModel
 
 
 }
-}
 
-namespace FileJuggler.ViewModels.Variables
-{
     public enum SearchVariableViewModelKind
     {
         Variable,
