@@ -38,6 +38,21 @@ namespace FileJuggler.Tests
         }
 
         [Fact]
+        public void SharedWordInsideALongerWordOfAnotherFile_IsNotUsed()
+        {
+            using (var folder = new TestFolder())
+            {
+                string[] picked = { folder.File("in/invoice-march.pdf"), folder.File("in/invoice-april.pdf") };
+                string other = folder.File("in/invoices.txt");
+
+                Rule rule = new FileAnalyzer().AnalyzeFiles(picked);
+
+                Assert.All(picked, p => Assert.True(Meets(rule, p)));
+                Assert.False(Meets(rule, other));
+            }
+        }
+
+        [Fact]
         public void WithoutSharedWords_SameExtensionGivesFileExtensionCondition()
         {
             using (var folder = new TestFolder())
@@ -52,6 +67,18 @@ namespace FileJuggler.Tests
                 Assert.Equal(TextSearchExpressionType.Is, extension.ExpressionType);
                 Assert.All(picked, p => Assert.True(Meets(rule, p)));
                 Assert.False(Meets(rule, other));
+            }
+        }
+
+        [Fact]
+        public void OtherFileWithTheExtensionInAnotherCase_GivesNoExtensionCondition()
+        {
+            using (var folder = new TestFolder())
+            {
+                string[] picked = { folder.File("in/one.mp3"), folder.File("in/two.mp3") };
+                folder.File("in/three.MP3");
+
+                Assert.Null(new FileAnalyzer().AnalyzeFiles(picked));
             }
         }
 

@@ -113,7 +113,8 @@ namespace FileJuggler.DefaultRules
 
             foreach (var file in dontMatchFiles)
             {
-                if (Path.GetExtension(file) == extension)
+                // Case is ignored here as in the extension condition, so "b.MP3" stops ".mp3".
+                if (string.Equals(Path.GetExtension(file), extension, StringComparison.OrdinalIgnoreCase))
                 {
                     return false;
                 }
@@ -171,11 +172,11 @@ namespace FileJuggler.DefaultRules
             //remove words are on files that should not match condition
             foreach (var file in dontMatchFiles)
             {
-                // Any shared word also found in a non-picked file is dropped, since it would match
-                // that file too.
-                foreach (var word in FindWordsInFileName(file))
+                // Any shared word also found in a non-picked file's name, even inside a longer word,
+                // is dropped, since the name condition would match that file too.
+                foreach (var word in list.ToArray())
                 {
-                    if (list.Contains(word))
+                    if (Path.GetFileNameWithoutExtension(file).IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         list.Remove(word);
                     }

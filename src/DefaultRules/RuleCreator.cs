@@ -341,9 +341,9 @@ namespace FileJuggler.DefaultRules
                     }
                 }
                 //end of file string
-                if((length == firstFile.Length) && length > 0)
+                if (length > 1)
                 {
-                    words.Add(firstFile);
+                    words.Add(firstFile.Substring(start, length));
                 }
 
                 //find words that occur in every file of the group
