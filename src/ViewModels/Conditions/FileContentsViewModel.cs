@@ -108,6 +108,10 @@ namespace FileJuggler.ViewModels.Conditions
                     foundYearFour = true;
                     AddVariable(new FileContentsYearFourVariable());
                 }
+                if (variable.Variable.GetType() == typeof(FileContentsYearTwoVariable))
+                {
+                    AddVariable(new FileContentsYearTwoVariable());
+                }
             }
 
             // Day, month and four-digit year together are enough to form a full date, so the date

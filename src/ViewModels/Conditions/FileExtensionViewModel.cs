@@ -82,14 +82,12 @@ namespace FileJuggler.ViewModels.Conditions
             {
                 return textSearchExpressionTypeItem;
             }
-            // Setting this to null throws on the next line. The notification is raised with the
-            // name "ExpressionTypeItem", which differs from this property's name, so bindings to
-            // TextSearchExpressionTypeItem are not refreshed by it.
+            // Setting this to null throws on the next line.
             set
             {
                 textSearchExpressionTypeItem = value;
                 fileExtension.ExpressionType = textSearchExpressionTypeItem.ExpressionType;
-                this.OnPropertyChanged("ExpressionTypeItem");
+                this.OnPropertyChanged("TextSearchExpressionTypeItem");
             }
         }
 

@@ -82,13 +82,12 @@ namespace FileJuggler.ViewModels.Conditions
             {
                 return textSearchExpressionTypeItem;
             }
-            // Null throws when read on the next line. The raised property name
-            // "ExpressionTypeItem" does not match this property's name.
+            // Null throws when read on the next line.
             set
             {
                 textSearchExpressionTypeItem = value;
                 fileName.ExpressionType = textSearchExpressionTypeItem.ExpressionType;
-                this.OnPropertyChanged("ExpressionTypeItem");
+                this.OnPropertyChanged("TextSearchExpressionTypeItem");
             }
         }
 

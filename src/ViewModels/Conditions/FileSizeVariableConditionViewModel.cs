@@ -201,9 +201,7 @@ namespace FileJuggler.ViewModels.Conditions
             {
                 fileFileTypeItem = value;
                 fileType.FileTypeSelected = value.Type;
-                // Raises "TypeIs" rather than "FileTypeSelected", so bindings to FileTypeSelected
-                // get no change notice from this setter.
-                OnPropertyChanged("TypeIs");
+                OnPropertyChanged("FileTypeSelected");
             }
         }
     }

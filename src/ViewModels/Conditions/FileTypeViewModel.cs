@@ -85,9 +85,7 @@ namespace FileJuggler.ViewModels.Conditions
             {
                 this.fileFileTypeItem = value;
                 this.fileType.FileTypeSelected = value.Type;
-                // The name raised differs from this property's name; it still reaches the parent
-                // through ConditionChanged.
-                OnPropertyChanged("TypeIs");
+                OnPropertyChanged("FileTypeSelected");
             }
         }
     }

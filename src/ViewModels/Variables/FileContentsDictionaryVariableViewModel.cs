@@ -72,12 +72,12 @@ namespace FileJuggler.ViewModels.Variables
             }
             else
             {
-                // Reset, Move and other changes rebuild the list from the collection. Handlers are
-                // attached again to every item, so an item kept across a rebuild gets more than
-                // one handler and raises duplicate notifications.
+                // Reset, Move and other changes rebuild the list from the collection. An item kept
+                // across a rebuild loses its handler first, so it keeps only one.
                 variable.Dictionary.Clear();
                 foreach (var item in Dictionary)
                 {
+                    item.PropertyChanged -= DictionaryItemPropertyChanged;
                     item.PropertyChanged += DictionaryItemPropertyChanged;
                     variable.Dictionary.Add(item.GetDictionaryItem());
                 }

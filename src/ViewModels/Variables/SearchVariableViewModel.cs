@@ -91,9 +91,7 @@ public class SearchVariableViewModel : BaseViewModel
         set
         {
             name = value;
-            // The change event is raised for "Description", not "Name", so a binding to Name is
-            // not notified by this setter.
-            OnPropertyChanged("Description");
+            OnPropertyChanged("Name");
         }
     }
 

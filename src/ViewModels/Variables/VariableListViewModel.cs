@@ -33,6 +33,7 @@ public class VariableListViewModel : TreeViewItemViewModel
             OnPropertyChanged("Group");
             OnPropertyChanged("IsVariable");
             OnPropertyChanged("UserCreated");
+            OnPropertyChanged("UserCreatable");
         }
     }
     
