@@ -14,13 +14,13 @@ namespace FileJuggler
 
         public static void SetAutoStart()
         {
-            var reg = Registry.CurrentUser.CreateSubKey(RunLocation);
+            using var reg = Registry.CurrentUser.CreateSubKey(RunLocation);
             reg?.SetValue(KeyName, AssemblyLocation);
         }
 
         public static bool IsAutoStartEnabled()
         {
-            var reg = Registry.CurrentUser.OpenSubKey(RunLocation);
+            using var reg = Registry.CurrentUser.OpenSubKey(RunLocation);
             var value = (string) reg?.GetValue(KeyName);
             if (value == null)
                 return false;
@@ -31,7 +31,7 @@ namespace FileJuggler
 
         public static void UnSetAutoStart()
         {
-            var reg = Registry.CurrentUser.CreateSubKey(RunLocation);
+            using var reg = Registry.CurrentUser.CreateSubKey(RunLocation);
             reg?.DeleteValue(KeyName);
         }
     }

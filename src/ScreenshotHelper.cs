@@ -83,6 +83,8 @@ namespace FileJuggler
 			// every window access through the dispatcher.
 			backgroundWorker = new BackgroundWorker();
 			backgroundWorker.DoWork += BackgroundWorkerOnDoWork;
+			// A run that fails part way shows its error instead of stopping silently.
+			backgroundWorker.RunWorkerCompleted += (sender, args) => { if (args.Error != null) MessageBox.Show(args.Error.Message); };
 		}
 
 		private void StartButton1Click(object sender, RoutedEventArgs routedEventArgs)

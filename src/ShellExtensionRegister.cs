@@ -30,7 +30,7 @@ namespace FileJuggler
             {
                 if (CLSID != null)
                 {
-                    CLSID.DeleteSubKey("TEST");
+                    CLSID.DeleteSubKey(@"{" + ShellExtensionGuid + "}");
                 }
             }
         }

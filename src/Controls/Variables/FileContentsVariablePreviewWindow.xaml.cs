@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
@@ -25,8 +26,10 @@ namespace FileJuggler.Controls.Variables
 
 			InitializeComponent();
 
-			// Any change to the pattern view model redraws the highlighting.
-			variableViewModel.PropertyChanged += (sender, args) => UpdatePreview();
+			// Any change to the pattern view model redraws the highlighting, until the window closes.
+			PropertyChangedEventHandler redraw = (sender, args) => UpdatePreview();
+			variableViewModel.PropertyChanged += redraw;
+			Closed += (sender, args) => variableViewModel.PropertyChanged -= redraw;
 		}
 
 		private void OpenPreviewFileClick(object sender, RoutedEventArgs e)
