@@ -59,10 +59,10 @@ namespace FileJuggler.ViewModels
             // and ApplyChanges will throw on it.
             if(rule.Condition != null)
             {
-                FileJugglerCore.Conditions.BaseCondition condition = (FileJugglerCore.Conditions.BaseCondition)rule.Condition.Clone();
+                FileJugglerCore.Conditions.BaseCondition conditionClone = (FileJugglerCore.Conditions.BaseCondition)rule.Condition.Clone();
 
                 this.condition = new BindingList<BaseConditionViewModel>();
-                this.condition.Add(new BaseConditionViewModel(null, condition, this));
+                this.condition.Add(new BaseConditionViewModel(null, conditionClone, this));
                 this.condition.ListChanged += ConditionChanged;
             }
 
@@ -70,8 +70,7 @@ namespace FileJuggler.ViewModels
             foreach (var source in rule.Actions)
             {
                 var actionClone = (FileJugglerCore.Actions.BaseAction)source.Clone();
-                var action = new BaseActionViewModel(actionClone, this);
-                actions.Add(action);
+                actions.Add(new BaseActionViewModel(actionClone, this));
             }
 
             actions.ListChanged += ActionsChanged;
@@ -251,7 +250,7 @@ namespace FileJuggler.ViewModels
         private void WatchDirectoriesChanged(object sender, ListChangedEventArgs e)
         {
             OnPropertyChanged("WatchDirectories", true);
-            OnMonitedFilesChangedEventArgs();
+            OnMonitoredFilesChanged();
         }
 
         public BindingList<BaseConditionViewModel> Condition
@@ -262,7 +261,7 @@ namespace FileJuggler.ViewModels
         private void ConditionChanged(object sender, ListChangedEventArgs e)
         {
             OnPropertyChanged("Condition", true);
-            OnMonitedFilesChangedEventArgs();
+            OnMonitoredFilesChanged();
         }
 
         public BindingList<BaseActionViewModel> Actions
@@ -334,7 +333,7 @@ namespace FileJuggler.ViewModels
 
         #endregion
         
-        private void OnMonitedFilesChangedEventArgs()
+        private void OnMonitoredFilesChanged()
         {
             MonitoredFilesChanged?.Invoke(this, new MonitedFilesChangedEventArgs());
         }

@@ -160,9 +160,8 @@ namespace FileJuggler.ViewModels.Actions
                 return;
             }
 
-            // This local shadows the field; the field is written through this.notebookList below.
-            var notebookList = new EvernoteNotebookList(authToken);
-            if (notebookList.Error)
+            var evernoteNotebookList = new EvernoteNotebookList(authToken);
+            if (evernoteNotebookList.Error)
             {
                 MessageBox.Show("Could not get list of notebooks from " + EvernoteConfiguration.EvernoteHost);
                 return;
@@ -177,7 +176,7 @@ namespace FileJuggler.ViewModels.Actions
             // Notebooks change notice at the end.
             this.notebookList = new List<NotebookIdentifier>();
             NotebookIdentifier preSelectedNoteBook = null;
-            foreach (var notebook in notebookList.Notebooks)
+            foreach (var notebook in evernoteNotebookList.Notebooks)
             {
                 this.notebookList.Add(notebook);
 

@@ -8,8 +8,8 @@ namespace FileJuggler.ViewModels.Actions
     public class DefaultViewModel : DescendantActionViewModel
     {
 
-        public DefaultViewModel(BaseAction condition, BaseActionViewModel parentActionSwitcherViewModel)
-            : base(condition, parentActionSwitcherViewModel)
+        public DefaultViewModel(BaseAction action, BaseActionViewModel parentActionSwitcherViewModel)
+            : base(action, parentActionSwitcherViewModel)
         {
         }
     }

@@ -8,12 +8,12 @@ namespace FileJuggler.ViewModels.Actions
     /// </summary>
     public abstract class DescendantActionViewModel : BaseViewModel
     {
-        protected BaseAction SendTo;
+        protected BaseAction Action;
         protected BaseActionViewModel ParentViewModel;
 
-        public DescendantActionViewModel(BaseAction sendTo, BaseActionViewModel parentViewModel)
+        public DescendantActionViewModel(BaseAction action, BaseActionViewModel parentViewModel)
         {
-            SendTo = sendTo;
+            Action = action;
             ParentViewModel = parentViewModel;
         }
 

@@ -7,8 +7,8 @@ namespace FileJuggler.ViewModels.Actions
     /// </summary>
     public class DummyActionViewModel : DescendantActionViewModel
     {
-        public DummyActionViewModel(BaseAction sendTo, BaseActionViewModel parentViewModel)
-            : base(sendTo, parentViewModel)
+        public DummyActionViewModel(BaseAction action, BaseActionViewModel parentViewModel)
+            : base(action, parentViewModel)
         {
         }
     }

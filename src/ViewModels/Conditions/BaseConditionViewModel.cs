@@ -117,17 +117,17 @@ namespace FileJuggler.ViewModels.Conditions
             // list's backup means the two lists never share condition objects.
             if (type == typeof(ConditionListAll) && conditionBackup.ContainsKey(typeof(ConditionListAny)))
             {
-                foreach (BaseCondition bc in ((ConditionList)(conditionBackup[typeof(ConditionListAny)] as ConditionListAny)).Conditions)
+                foreach (BaseCondition bc in (conditionBackup[typeof(ConditionListAny)] as ConditionListAny).Conditions)
                 {
-                    ((ConditionList)(condition as ConditionListAll)).Conditions.Add((BaseCondition)bc.Clone());
+                    (condition as ConditionListAll).Conditions.Add((BaseCondition)bc.Clone());
                 }
             }
 
             if (type == typeof(ConditionListAny) && conditionBackup.ContainsKey(typeof(ConditionListAll)))
             {
-                foreach (BaseCondition bc in ((ConditionList)(conditionBackup[typeof(ConditionListAll)] as ConditionListAll)).Conditions)
+                foreach (BaseCondition bc in (conditionBackup[typeof(ConditionListAll)] as ConditionListAll).Conditions)
                 {
-                    ((ConditionList)(condition as ConditionListAny)).Conditions.Add((BaseCondition)bc.Clone());
+                    (condition as ConditionListAny).Conditions.Add((BaseCondition)bc.Clone());
                 }
             }
 

@@ -29,7 +29,7 @@ namespace FileJuggler.ViewModels.Conditions
             fileTypeExpressionsItems.Add(new FileTypeExpressionsItems() { Expression = FileTypeExpressions.IsNot, Name = "Is not" });
             // First throws if the stored expression is not Is or IsNot, so construction fails on
             // any other value.
-            this.fileTypeExpressionsItem = this.fileTypeExpressionsItems.First<FileTypeExpressionsItems>(x => x.Expression == this.fileType.FileTypeExpression);
+            this.fileTypeExpressionsItem = this.fileTypeExpressionsItems.First(x => x.Expression == this.fileType.FileTypeExpression);
 
             // Setup file type
             fileTypeItems.Add(new FileTypeItem() { Type = FileTypes.Audio, Name = "Audio" });
@@ -39,7 +39,7 @@ namespace FileJuggler.ViewModels.Conditions
             fileTypeItems.Add(new FileTypeItem() { Type = FileTypes.Video, Name = "Video" });
             fileTypeItems.Add(new FileTypeItem() { Type = FileTypes.DiskImage, Name = "Disk image" });
             // Likewise throws if the stored file type is not one of the six listed here.
-            this.fileFileTypeItem = this.fileTypeItems.First<FileTypeItem>(x => x.Type == this.fileType.FileTypeSelected);
+            this.fileFileTypeItem = this.fileTypeItems.First(x => x.Type == this.fileType.FileTypeSelected);
         }
 
         public BindingList<FileTypeExpressionsItems> FileTypeExpressionsItems
