@@ -130,7 +130,7 @@ namespace FileJuggler.DefaultRules
                 return null;
             }
 
-            Dictionary<string, int> d = new Dictionary<string, int>();
+            Dictionary<string, int> wordCounts = new Dictionary<string, int>();
 
             foreach (var file in matchFiles)
             {
@@ -138,17 +138,17 @@ namespace FileJuggler.DefaultRules
                 // every file, e.g. "aa-aa" and "bb" give aa=1 with two files.
                 foreach (var word in new HashSet<string>(FindWordsInFileName(file)))
                 {
-                    if (d.ContainsKey(word) == false)
+                    if (wordCounts.ContainsKey(word) == false)
                     {
-                        d.Add(word, 1);
+                        wordCounts.Add(word, 1);
                     }
                     else
                     {
-                        d[word]++;
+                        wordCounts[word]++;
                     }
                 }
             }
-            if(d.Count == 0)
+            if(wordCounts.Count == 0)
             {
                 return new List<string>();
             }
@@ -156,7 +156,7 @@ namespace FileJuggler.DefaultRules
             var list = new List<string>();
 
             //get words that are atleast on every file
-            foreach(var item in d)
+            foreach(var item in wordCounts)
             {
                 if(item.Value == matchFiles.Count)
                 {

@@ -29,11 +29,11 @@ namespace FileJuggler.DefaultRules
             action.To = "*Audio: Track* - *Audio: Title*";
             rule.Actions.Add(action);
 
-            MoveFile action2 = new MoveFile();
+            MoveFile moveAction = new MoveFile();
             // The starred names are placeholders filled per file, so the target folder is
             // Music\artist\album.
-            action2.TargetDirectory = KnownFolders.Music.Path + @"\*Audio: Artist*\*Audio: Album*";
-            rule.Actions.Add(action2);
+            moveAction.TargetDirectory = KnownFolders.Music.Path + @"\*Audio: Artist*\*Audio: Album*";
+            rule.Actions.Add(moveAction);
 
             return rule;
         }
@@ -106,10 +106,10 @@ namespace FileJuggler.DefaultRules
             list.Conditions.Add(new FileDateAccessed { FileDateInterval = FileDateInterval.Days, Number = 2 });
             // Any-list nested inside the all-list: the file must be old enough and be either a
             // .lnk or a .url file.
-            var list2 = new ConditionListAny();
-            list2.Conditions.Add(new FileExtension { ExpressionType = TextSearchExpressionType.Is, Expression = "lnk" });
-            list2.Conditions.Add(new FileExtension { ExpressionType = TextSearchExpressionType.Is, Expression = "url" });
-            list.Conditions.Add(list2);
+            var extensionList = new ConditionListAny();
+            extensionList.Conditions.Add(new FileExtension { ExpressionType = TextSearchExpressionType.Is, Expression = "lnk" });
+            extensionList.Conditions.Add(new FileExtension { ExpressionType = TextSearchExpressionType.Is, Expression = "url" });
+            list.Conditions.Add(extensionList);
             rule.Condition = list;
 
             SendToRecycleBin delete = new SendToRecycleBin();
@@ -236,9 +236,9 @@ namespace FileJuggler.DefaultRules
             list.Conditions.Add(new FileDateAccessed { FileDateInterval = FileDateInterval.Weeks, Number = 5 });
             rule.Condition = list;
 
-            MoveFile a = new MoveFile();
-            a.TargetDirectory = Path.Combine(KnownFolders.Desktop.Path, "Desktop Archive");
-            rule.Actions.Add(a);
+            MoveFile action = new MoveFile();
+            action.TargetDirectory = Path.Combine(KnownFolders.Desktop.Path, "Desktop Archive");
+            rule.Actions.Add(action);
 
             return rule;
         }
@@ -297,11 +297,11 @@ namespace FileJuggler.DefaultRules
                 // keyed by the pattern from the first such name.
                 if (matches >= 6 && !filematches.ContainsKey(regex))
                 {
-                    var l = GetMatches(regex, names);
+                    var groupNames = GetMatches(regex, names);
                     // A group needs at least two videos; a single file gives no rule.
-                    if (l.Count > 1)
+                    if (groupNames.Count > 1)
                     {
-                        filematches.Add(regex, l);
+                        filematches.Add(regex, groupNames);
                     }
                 }
             }
@@ -408,12 +408,12 @@ namespace FileJuggler.DefaultRules
                     // files.
                     rule.WatchDirectories.Add(new WatchDirectory() { Path = searchinDirectory, WatchSubDirs = false });
 
-                    var l = new ConditionListAll();
+                    var conditionList = new ConditionListAll();
                     foreach (var match in matchingWords)
                     {
-                        l.Conditions.Add(new FileName { Expression = match, ExpressionType = TextSearchExpressionType.Contains });
+                        conditionList.Conditions.Add(new FileName { Expression = match, ExpressionType = TextSearchExpressionType.Contains });
                     }
-                    rule.Condition = l;
+                    rule.Condition = conditionList;
 
                     rule.Actions.Add(new MoveFile() { TargetDirectory = Path.Combine(KnownFolders.Videos.Path, foldername) });
                     list.Add(rule);
@@ -446,15 +446,15 @@ namespace FileJuggler.DefaultRules
         /// </summary>
         private List<string> GetMatches(string regexPattern, List<string> strings)
         {
-            List<string> l = new List<string>();
+            List<string> matches = new List<string>();
             foreach (var s in strings)
             {
                 if (Regex.IsMatch(s, regexPattern))
                 {
-                    l.Add(s);
+                    matches.Add(s);
                 }
             }
-            return l;
+            return matches;
         }
     }
 }
