@@ -72,7 +72,7 @@ namespace FileJuggler
             // The version is part of the mutex id, so two different builds can run side by side,
             // while a second copy of the same build hands its arguments to the first one and
             // exits.
-            string Id = "FileJugglerUniqueInstance" + executingAssemblyVersion;
+            string instanceId = "FileJugglerUniqueInstance" + executingAssemblyVersion;
 
             // Start error reporter system
             ExceptionReportingConfig.SentryDsn = "<SENTRY_DSN>";
@@ -82,7 +82,7 @@ namespace FileJuggler
             // When another instance already holds the id, this call forwards the arguments to it
             // through SignalExternalCommandLineArgs and returns false, so this process ends
             // without creating an App.
-            if (SingleInstance<App>.InitializeAsFirstInstance(Id))
+            if (SingleInstance<App>.InitializeAsFirstInstance(instanceId))
             {
                 // Use the current culture as the language of all WPF elements
                 FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement),

@@ -97,7 +97,7 @@ namespace FileJuggler
                 }
                 else
                 {
-                    ((App)Application.Current).Incentives.WindowClose();
+                    app.Incentives.WindowClose();
                 }
                 Hide();
                 // Cancelling the close keeps the window object alive so the tray can show it

@@ -14,11 +14,11 @@ namespace FileJuggler
         /// </summary>
         public static void RegisterShellExtension()
         {
-            using (var CLSID = Registry.ClassesRoot.OpenSubKey(@"CLSID", RegistryKeyPermissionCheck.ReadWriteSubTree))
+            using (var clsidKey = Registry.ClassesRoot.OpenSubKey(@"CLSID", RegistryKeyPermissionCheck.ReadWriteSubTree))
             {
-                if (CLSID != null)
+                if (clsidKey != null)
                 {
-                    CLSID.CreateSubKey(@"{" + ShellExtensionGuid + "}");
+                    clsidKey.CreateSubKey(@"{" + ShellExtensionGuid + "}");
                 }
             }
         }
@@ -26,11 +26,11 @@ namespace FileJuggler
 
         public static void UnregisterShellExtension()
         {
-            using (var CLSID = Registry.ClassesRoot.OpenSubKey(@"CLSID", RegistryKeyPermissionCheck.ReadWriteSubTree))
+            using (var clsidKey = Registry.ClassesRoot.OpenSubKey(@"CLSID", RegistryKeyPermissionCheck.ReadWriteSubTree))
             {
-                if (CLSID != null)
+                if (clsidKey != null)
                 {
-                    CLSID.DeleteSubKey(@"{" + ShellExtensionGuid + "}");
+                    clsidKey.DeleteSubKey(@"{" + ShellExtensionGuid + "}");
                 }
             }
         }

@@ -29,9 +29,7 @@ namespace FileJuggler.Usage
 			// Encoding.Unicode is UTF-16 little-endian; the server must hash the same encoding, or
 			// the key will not match.
 			byte[] hashBytes = sha.ComputeHash(Encoding.Unicode.GetBytes(unicodeString));
-			var result = Convert.ToBase64String(hashBytes);
-
-			return result;
+			return Convert.ToBase64String(hashBytes);
 		}
 	}
 

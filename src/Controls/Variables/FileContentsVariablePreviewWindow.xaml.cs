@@ -145,7 +145,7 @@ namespace FileJuggler.Controls.Variables
 			}
 			updatingPreview = true;
 
-			SummaryTextBox.Text = "";
+			SummaryTextBlock.Text = "";
 
 			
 			var textRange = new TextRange(PreviewRichTextBox.Document.ContentStart, PreviewRichTextBox.Document.ContentEnd);
@@ -164,13 +164,13 @@ namespace FileJuggler.Controls.Variables
 
 				if (fileContentsRegexVariableBaseViewModel.Content != null)
 				{
-					SummaryTextBox.Text = fileContentsRegexVariableBaseViewModel.Content;
+					SummaryTextBlock.Text = fileContentsRegexVariableBaseViewModel.Content;
 				}
 
 				// A pattern syntax error replaces the extracted content in the summary.
-				if (((fileContentsRegexVariableBaseViewModel as FileContentsRegexVariableViewModel))?.SyntaxError != null)
+				if ((fileContentsRegexVariableBaseViewModel as FileContentsRegexVariableViewModel)?.SyntaxError != null)
 				{
-					SummaryTextBox.Text = (fileContentsRegexVariableBaseViewModel as FileContentsRegexVariableViewModel).SyntaxError;
+					SummaryTextBlock.Text = (fileContentsRegexVariableBaseViewModel as FileContentsRegexVariableViewModel).SyntaxError;
 				}
 			}
 
